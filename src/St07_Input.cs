@@ -1,0 +1,105 @@
+using UnityEngine;
+
+/// <summary>
+/// Combination lock. Each element cycles through input_max values, and the digits joined in order
+/// must equal answer_text.
+/// </summary>
+public class St07_Input : MonoBehaviour {
+  public enum Mode { Sprite, Color, Position, Rotation }
+
+  [SerializeField]
+  private Mode mode;
+  [SerializeField]
+  private GameObject[] input_objs;
+  [SerializeField]
+  private SpriteController[] change_sprt;
+  [SerializeField]
+  private Vector3[] change_transform;
+  [SerializeField]
+  private Color[] change_color;
+  public string answer_text;
+  public int input_max;
+  public bool autocheck;
+  private bool clear_flg;
+  [SerializeField]
+  private UnityEngine.Events.UnityEvent clear;
+  [SerializeField]
+  private UnityEngine.Events.UnityEvent faild;
+
+  public int[] input_num { get; set; }
+
+  /// <summary>
+  /// One counter per input object, all starting at 0.
+  /// </summary>
+  void Start() {
+    input_num = new int[input_objs.Length];
+  }
+
+  public void ToggleInput(int num) {
+    // 100 and 101 are command codes, not element indexes: 100 checks the answer and 101 resets all
+    // elements.
+    if (num == 100) {
+      ToggleCheck();
+    } else if (num == 101) {
+      TenkeyReset();
+    } else {
+      // Wraps back to 0 after input_max - 1. For example, with input_max 10 the value goes 9 → 0.
+      if (input_num[num] == input_max - 1) input_num[num] = 0;
+      else input_num[num]++;
+      ToggleElement(num);
+      if (autocheck) ToggleCheck();
+    }
+  }
+  void ToggleElement(int num) {
+    if (mode == Mode.Sprite) {
+      SpriteController obj = input_objs[num].GetComponent<SpriteController>();
+      obj.ChangeNum(input_num[num]);
+    } else if (mode == Mode.Color) {
+      SpriteRenderer obj = input_objs[num].GetComponent<SpriteRenderer>();
+      obj.color = change_color[input_num[num]];
+    } else if (mode == Mode.Position) {
+      Transform obj = input_objs[num].transform;
+      obj.localPosition = change_transform[input_num[num]];
+    } else if (mode == Mode.Rotation) {
+      Transform obj = input_objs[num].transform;
+      obj.localEulerAngles = change_transform[input_num[num]];
+    }
+  }
+  public void TenkeyReset() {
+    for (int a = 0; a < input_num.Length; a++) input_num[a] = 0;
+    for (int a = 0; a < input_objs.Length; a++) {
+      // Sprite mode only resets the counters here, and the displayed sprites are not reset.
+      if (mode == Mode.Sprite) continue;
+      if (mode == Mode.Color) {
+        input_objs[a].GetComponent<SpriteRenderer>().color = change_color[0];
+      } else if (mode == Mode.Position) {
+        input_objs[a].transform.localPosition = change_transform[0];
+      } else if (mode == Mode.Rotation) {
+        input_objs[a].transform.localEulerAngles = change_transform[0];
+      }
+    }
+  }
+  /// <summary>
+  /// Builds the answer by joining the digits. For example, {1, 0, 4} becomes "104", so multi-digit
+  /// values also just join together.
+  /// </summary>
+  public void ToggleCheck() {
+    string text = string.Empty;
+    // After a correct answer, every later check returns early, so clear fires only once.
+    if (clear_flg == true) return;
+    for (int a = 0; a < input_num.Length; a++) {
+      text += input_num[a];
+    }
+    if (text == answer_text) {
+      // Turns off the element colliders so the solved lock can't be changed.
+      for (int a = 0; a < input_objs.Length; a++) {
+        if (input_objs[a].GetComponent<Collider>() != null)
+          input_objs[a].GetComponent<Collider>().enabled = false;
+      }
+      clear.Invoke();
+      clear_flg = true;
+    } else {
+      faild.Invoke();
+    }
+  }
+}
