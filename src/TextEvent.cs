@@ -15,7 +15,7 @@ public class TextEvent : ScriptableObject {
         for (int i = 0; i < this.parameters.Count; i++) {
             string character = this.parameters[i].character.ToString();
             string line = this.parameters[i].text;
-            if (this.parameters[i].character == TextParameter.Character.EMPTY) {
+            if (this.parameters[i].character == SelectCharacter.EMPTY) {
                 // Each EMPTY entry adds four newlines instead of a character block, so blank
                 // entries show up as extra spacing between lines.
                 text += "\n\n\n\n";
