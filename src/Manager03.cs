@@ -21,7 +21,7 @@ public class Manager03 : GameManager
     public GameObject st03_lock;
     public TweenAlpha [] st03_fade_photo;
 
-    public St03_Input_01 st03_input_01;
+    public St02_Input st03_input_01;
     public GameObject [] st03_input_btns_01;
     IEnumerator invoke_check;
 

@@ -25,7 +25,7 @@ public class Manager04 : GameManager
     public SpriteController[] st04_tag_02;                  // アニメ制御(class02)
     public SpriteController[] st04_tag_03;                  // アニメ制御(class03)
     public GameObject       st04_blur;                      // st04 ぶれ
-    public St04_Input_01    st04_input_01;                  // st04 入力スプリクト
+    public St02_Input       st04_input_01;                  // st04 入力スプリクト
     public GameObject[]     st04_input_btns_01;             // st04 入力ボタン
     public GameObject       st04_input_obj_01;              // st04 入力コライダー親
     // Private変数 //

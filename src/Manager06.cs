@@ -16,7 +16,7 @@ public class Manager06 : GameManager {
   public GameObject sc04_zzy;
   public GameObject[] st06_farmar;
   public GameObject[] st06_track;
-  public St06_Input st06_input;
+  public St02_Input st06_input;
   public GameObject st06_input_obj;
   IEnumerator invoke_check;
 

@@ -8,7 +8,7 @@ using UnityEngine;
 public class TextParameter
 {
     public SelectCharacter character;
-    public string text;
+    public string text = string.Empty;
     public int text_position;
     public SelectSituation situation;
     public Color text_color = Color.white;

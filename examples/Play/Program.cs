@@ -1,37 +1,108 @@
-// The example host: it does the engine player's part. It loads a scene, then reads commands from
-// standard input, one a line, and prints a status line after each:
+// The example host: it does the engine player's part. It loads a scene from its list (scenes/), then
+// reads commands from standard input, one a line, and prints a status line after each:
+//   tap <Name>       a click on that object's spot (what is in front of it takes the click)
+//   press <Name>     a click on a UI button, while it is active with its collider on
 //   wait <seconds>   runs frames
 //   pause / resume   OnApplicationPause
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Program
 {
     public static void Main(string[] args)
     {
-        string first = args.Length > 0 ? args[0] : "Opening";
-        Engine.sceneLoader = name => Console.WriteLine("scene " + name + ": no scene list yet");
-        Engine.Load(first, () => Engine.sceneLoader(first));
+        Console.WriteLine(Start(args.Length > 0 ? args[0] : "Opening"));
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0) continue;
-            switch (words[0])
-            {
-                case "wait":
-                    Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
-                    break;
-                case "pause":
-                case "resume":
-                    Engine.Pause(words[0] == "pause");
-                    break;
-                default:
-                    Console.WriteLine("unknown command: " + line);
-                    continue;
-            }
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "[{0} t={1:0.00}s]", Engine.scene, Engine.time));
+            if (line.Trim().Length > 0) Console.WriteLine(Command(line));
         }
+    }
+
+    // Loads the scene and runs its first frame.
+    public static string Start(string scene)
+    {
+        Engine.sceneLoader = Load;
+        Engine.Load(scene, () => Load(scene));
+        Engine.Frame();
+        return Status();
+    }
+
+    private static void Load(string scene)
+    {
+        SceneLoader.manager = null;
+        SceneLoader.clicks.Clear();
+        SceneLoader.buttons.Clear();
+        if (File.Exists(SceneLoader.ListPath(scene))) SceneLoader.Build(scene);
+    }
+
+    // Runs one command and returns the status line after it.
+    public static string Command(string line)
+    {
+        string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        string arg = words.ElementAtOrDefault(1);
+        switch (words[0])
+        {
+            case "tap":
+                GameObject target = SceneLoader.Named(arg);
+                if (target == null || !target.activeInHierarchy) return "no " + arg + " on screen";
+                RaycastHit hit;
+                Input.Click(target.transform.position);
+                Physics.Raycast(new Ray(target.transform.position, Vector3.forward), out hit, Mathf.Infinity);
+                Engine.Frame();
+                Action click;
+                if (hit.collider != null && SceneLoader.clicks.TryGetValue(hit.collider.name, out click)) click();
+                if (hit.collider != null && hit.collider.name != arg) Console.WriteLine("(" + hit.collider.name + " took the tap)");
+                break;
+            case "press":
+                KeyValuePair<GameObject, Action> button;
+                if (!SceneLoader.buttons.TryGetValue(arg, out button)) return "no button " + arg;
+                if (!button.Key.activeInHierarchy || !button.Key.GetComponent<Collider>().enabled) return arg + " can't be pressed now";
+                button.Value();
+                Engine.Frame();
+                break;
+            case "wait":
+                Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                break;
+            case "pause":
+            case "resume":
+                Engine.Pause(words[0] == "pause");
+                break;
+            default:
+                return "unknown command: " + line;
+        }
+        return Status();
+    }
+
+    // scene | screen and location | close-up | text frame | buttons | item box
+    public static string Status()
+    {
+        GameManager game = SceneLoader.manager;
+        if (game == null) return "[" + Engine.scene + "] no scene list: its scripts are not in src/";
+        UIManager ui = game.ui;
+        List<string> parts = new List<string> { Engine.scene };
+        parts.Add("screen " + game.screen.now_screen + " \"" + ui.tool.top.location_label.text + "\"");
+        parts.Add("up " + (game.up_screen.now_up == string.Empty ? "-" : game.up_screen.now_up));
+        if (ui.tool.bottom.text_frame.activeInHierarchy)
+        {
+            string speaker = ui.chara.name_labels.text == string.Empty ? string.Empty : ui.chara.name_labels.text + ": ";
+            parts.Add(speaker + "\"" + ui.text.text_labels.text + "\"" + (ui.text.text_completed ? " (done)" : " ..."));
+        }
+        string[] shown = { ui.tool.action.btn_tap.activeSelf ? "tap" : null, ui.tool.action.btn_back.activeSelf ? "back" : null };
+        parts.Add("action " + (shown.Any(s => s != null) ? string.Join("+", shown.Where(s => s != null)) : "-"));
+        if (ui.tool.move.obj.activeSelf)
+        {
+            UI_Tool.Move move = ui.tool.move;
+            parts.Add("move " + string.Join("+", new[] { move.btn_left.activeSelf ? "left" : null, move.btn_center.activeSelf ? "center" : null, move.btn_right.activeSelf ? "right" : null }.Where(s => s != null)));
+        }
+        string state = game.item.item_state;
+        IEnumerable<string> items = game.item.box_state.Where(s => s != string.Empty)
+            .Select(s => state == s ? s + "*" : state == s + "_up" ? s + "*zoom" : s);
+        parts.Add("items [" + string.Join(" ", items) + "]");
+        return string.Join(" | ", parts);
     }
 }

@@ -68,7 +68,7 @@ public abstract class UITweener : MonoBehaviour
     private void Update()
     {
         if (direction == 0) return;
-        factor = Mathf.Clamp01(factor + direction * Engine.step / duration);
+        factor = Mathf.Clamp01(factor + direction * Time.deltaTime / duration);
         if (factor == 0 || factor == 1) direction = 0;
         Apply(factor);
     }

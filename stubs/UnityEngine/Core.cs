@@ -86,6 +86,11 @@ namespace UnityEngine
             return components.OfType<T>().FirstOrDefault();
         }
 
+        public T[] GetComponents<T>()
+        {
+            return components.OfType<T>().ToArray();
+        }
+
         // The active object of that name, as the engine finds it.
         public static GameObject Find(string name)
         {
