@@ -531,11 +531,6 @@ public class Manager01 : GameManager
         EventMode(false);
         TextShow("Stage", 12);
 
-        // The end state matches RemoveCompactTop: the keypad is hidden and the inside is shown.
-        AudioController.Play("st01_open_compact");
-        st01_input_obj.SetActive(false);
-        st01_light.SetActive(false);
-        st01_compact_inside.SetActive(true);
         // This enables the collider that routes "St01_Light" taps to RemoveCompactTop.
         st01_light.GetComponent<Collider>().enabled = true;
     }

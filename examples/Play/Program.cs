@@ -2,6 +2,7 @@
 // reads commands from standard input, one a line, and prints a status line after each:
 //   tap <Name>       a click on that object's spot (what is in front of it takes the click)
 //   press <Name>     a click on a UI button, while it is active with its collider on
+// Each click takes a tenth of a second, as a finger does.
 //   wait <seconds>   runs frames
 //   pause / resume   OnApplicationPause
 using System;
@@ -57,13 +58,14 @@ public static class Program
                 Action click;
                 if (hit.collider != null && SceneLoader.clicks.TryGetValue(hit.collider.name, out click)) click();
                 if (hit.collider != null && hit.collider.name != arg) Console.WriteLine("(" + hit.collider.name + " took the tap)");
+                Engine.Run(0.05f);
                 break;
             case "press":
                 KeyValuePair<GameObject, Action> button;
                 if (!SceneLoader.buttons.TryGetValue(arg, out button)) return "no button " + arg;
                 if (!button.Key.activeInHierarchy || !button.Key.GetComponent<Collider>().enabled) return arg + " can't be pressed now";
                 button.Value();
-                Engine.Frame();
+                Engine.Run(0.1f);
                 break;
             case "wait":
                 Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
@@ -99,6 +101,7 @@ public static class Program
             UI_Tool.Move move = ui.tool.move;
             parts.Add("move " + string.Join("+", new[] { move.btn_left.activeSelf ? "left" : null, move.btn_center.activeSelf ? "center" : null, move.btn_right.activeSelf ? "right" : null }.Where(s => s != null)));
         }
+        if (ui.clear.obj.activeInHierarchy) parts.Add("CLEAR");
         string state = game.item.item_state;
         IEnumerable<string> items = game.item.box_state.Where(s => s != string.Empty)
             .Select(s => state == s ? s + "*" : state == s + "_up" ? s + "*zoom" : s);

@@ -162,6 +162,7 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        public static readonly List<string> sent = new List<string>();     // "<code> <address>", each request
         public string url;
         public long responseCode;
         public string error;
@@ -195,6 +196,7 @@ namespace UnityEngine.Networking
                 isNetworkError = true;
                 error = e.Message;
             }
+            sent.Add(responseCode + " " + address);
             return new AsyncOperation { isDone = true };
         }
 
