@@ -16,21 +16,14 @@ public class OpeningTests
         Program.Command("wait 5");
     }
 
-    private static string Play(params string[] commands)
-    {
-        string status = null;
-        foreach (string command in commands) status = Program.Command(command);
-        return status;
-    }
-
     [Fact]
     public void Opening_fades_in_plays_its_text_and_back_loads_stage01()
     {
         Assert.Equal(0f, game.ui.top_fade.GetComponent<UIWidget>().alpha);
-        Assert.Contains("up TextUp | \"Opening 0\" (done) | action tap", Play("wait 0"));
-        Assert.Contains("\"Opening 0\" (done)", Play("tap Sc00_Book"));
-        Assert.Contains("Ane: \"Opening 3\" (done) | action back", Play("press btn_tap", "wait 1", "press btn_tap", "wait 1", "press btn_tap", "wait 1"));
-        Play("press btn_back", "wait 3");
+        Assert.Contains("up TextUp | \"Opening 0\" (done) | action tap", Scene.Play("wait 0"));
+        Assert.Contains("\"Opening 0\" (done)", Scene.Play("tap Sc00_Book"));
+        Assert.Contains("Ane: \"Opening 3\" (done) | action back", Scene.Play("press btn_tap", "wait 1", "press btn_tap", "wait 1", "press btn_tap", "wait 1"));
+        Scene.Play("press btn_back", "wait 3");
         Assert.Equal("Stage01", Engine.scene);
         Assert.Empty(Engine.errors);
     }
@@ -45,18 +38,18 @@ public class OpeningTests
         Assert.Equal(0.5f, label.color.r);
         Assert.False(game.item.item_sprite[0].GetComponent<Collider>().enabled);
 
-        Assert.Contains("Ane: \"Op", Play("press btn_tap"));
+        Assert.Contains("Ane: \"Op", Scene.Play("press btn_tap"));
         Assert.False(game.ui.text.text_completed);
-        Assert.Contains("Ane: \"Opening 1\" (done) | action tap", Play("press btn_tap"));
+        Assert.Contains("Ane: \"Opening 1\" (done) | action tap", Scene.Play("press btn_tap"));
         Assert.Equal(1, game.text_pointer);
         Assert.True(chara.name_frame.activeSelf && chara.left.gameObject.activeSelf);
         Assert.Equal("Ane", chara.left.spriteName);
         Assert.Equal(UIWidget.Pivot.Left, label.pivot);
 
-        Play("press btn_tap", "wait 1");
+        Scene.Play("press btn_tap", "wait 1");
         Assert.Equal(UIWidget.Pivot.Right, label.pivot);
         Assert.True(chara.right.gameObject.activeSelf && !chara.left.gameObject.activeSelf);
-        Assert.Contains("Ane: \"Opening 3\" (done) | action back", Play("press btn_tap", "wait 1"));
+        Assert.Contains("Ane: \"Opening 3\" (done) | action back", Scene.Play("press btn_tap", "wait 1"));
         Assert.True(chara.right.gameObject.activeSelf && chara.left.gameObject.activeSelf);
         Assert.True(game.item.item_sprite[0].GetComponent<Collider>().enabled);
         Assert.False(game.up_screen.blocker.activeSelf);
@@ -68,14 +61,14 @@ public class OpeningTests
     [Fact]
     public void Item_box_selects_then_zooms_into_the_items_close_up_with_its_description()
     {
-        Play("press btn_tap", "press btn_tap", "press btn_tap", "press btn_tap", "press btn_tap", "press btn_tap", "wait 1");
+        Scene.Play("press btn_tap", "press btn_tap", "press btn_tap", "press btn_tap", "press btn_tap", "press btn_tap", "wait 1");
         game.ItemGet("item_doll_01");
         game.ItemGet("item_key_01");
-        Assert.Contains("items [item_doll_01 item_key_01*]", Play("press Item_1"));
+        Assert.Contains("items [item_doll_01 item_key_01*]", Scene.Play("press Item_1"));
         Assert.Equal("TextUp", game.up_screen.now_up);
-        Assert.Contains("up item_key_01 | \"item_key_01: description\" (done) | action back | items [item_doll_01 item_key_01*zoom]", Play("press Item_1"));
-        Assert.Contains("items [item_doll_01* item_key_01]", Play("press Item_0"));
-        Assert.Contains("up item_doll_01 | \"item_doll_01: description\"", Play("press Item_0"));
+        Assert.Contains("up item_key_01 | \"item_key_01: description\" (done) | action back | items [item_doll_01 item_key_01*zoom]", Scene.Play("press Item_1"));
+        Assert.Contains("items [item_doll_01* item_key_01]", Scene.Play("press Item_0"));
+        Assert.Contains("up item_doll_01 | \"item_doll_01: description\"", Scene.Play("press Item_0"));
 
         game.ItemUse("item_doll_01");
         Assert.Equal(new[] { "item_key_01", "", "" }, game.item.box_state.Take(3));
@@ -109,10 +102,10 @@ public class OpeningTests
         game.btn.bottom_limiter = true;
         game.btn.item_limiter = true;
         game.item.ItemBtnActive(true);
-        Assert.Contains("\"Opening 0\" (done) | action tap | items [item_doll_01]", Play("press btn_tap", "press Item_0"));
+        Assert.Contains("\"Opening 0\" (done) | action tap | items [item_doll_01]", Scene.Play("press btn_tap", "press Item_0"));
 
         game.btn.AllBtnLimiter(false);
-        Assert.Contains("items [item_doll_01*]", Play("press Item_0"));
-        Assert.Contains("Ane: \"Op", Play("press btn_tap"));
+        Assert.Contains("items [item_doll_01*]", Scene.Play("press Item_0"));
+        Assert.Contains("Ane: \"Op", Scene.Play("press btn_tap"));
     }
 }

@@ -8,7 +8,8 @@
 //   ui <Name> [Component...]        an interface object, away from the room's taps
 //     object lines: <Name> [hidden] [off] [Component...]  (hidden: inactive; off: collider off)
 //   add <path> <Component>...       components on the object at that field path
-//   set <path> <value>...           a field: objects by name, numbers, text, x,y,z vectors
+//   set <path> <value>...           a field: objects by name, numbers, text, x,y,z vectors, r,g,b colours,
+//                                   sprites by name
 //   event <path> <Method> [arg]     a UnityEvent field calls the manager's method
 //   click <Name> <Method> [arg]     a tap on that object also calls it (as NGUI's OnClick)
 //   press <path or Name> <Method> [arg]   a UI button and the handler it calls
@@ -219,11 +220,10 @@ public static class SceneLoader
             GameObject obj = Named(text);
             return typeof(GameObject).GetMethod("GetComponent").MakeGenericMethod(type).Invoke(obj, null) ?? obj.AddComponent(type);
         }
-        if (type == typeof(Vector3))
-        {
-            float[] xyz = text.Split(',').Select(float.Parse).ToArray();
-            return new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0);
-        }
+        if (type == typeof(Sprite)) return new Sprite { name = text };
+        float[] xyz = type == typeof(Vector3) || type == typeof(Color) ? text.Split(',').Select(float.Parse).ToArray() : null;
+        if (type == typeof(Vector3)) return new Vector3(xyz[0], xyz[1], xyz.Length > 2 ? xyz[2] : 0);
+        if (type == typeof(Color)) return new Color(xyz[0], xyz[1], xyz[2], xyz.Length > 3 ? xyz[3] : 1);
         if (type.IsEnum) return Enum.Parse(type, text);
         return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
     }
