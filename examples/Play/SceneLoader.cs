@@ -8,7 +8,8 @@
 //   ui <Name> [Component...]        an interface object, away from the room's taps
 //     object lines: <Name> [hidden] [off] [Component...]  (hidden: inactive; off: collider off)
 //   add <path> <Component>...       components on the object at that field path
-//   set <path> <value>...           a field: objects by name, numbers, text, x,y,z vectors, r,g,b colours,
+//   set <path> <value>...           a field (a path starts at a manager field or an object's name, then
+//                                   goes through its script's fields): objects by name, numbers, text, x,y,z vectors, r,g,b colours,
 //                                   sprites by name
 //   event <path> <Method> [arg]     a UnityEvent field calls the manager's method
 //   click <Name> <Method> [arg]     a tap on that object also calls it (as NGUI's OnClick)
@@ -173,11 +174,13 @@ public static class SceneLoader
         return Engine.objects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
     }
 
-    // The value at a field path from the manager, made on the way where it is missing.
+    // The value at a field path from the manager (or from a named object's script), made on the way
+    // where it is missing.
     private static object Resolve(string path)
     {
-        object value = manager;
-        foreach (string name in path.Split('.'))
+        string[] names = path.Split('.');
+        object value = Field(manager.GetType(), names[0], false) == null && Named(names[0]) != null ? Named(names[0]) : manager;
+        foreach (string name in value == manager ? names : names.Skip(1))
         {
             object owner = value is GameObject ? ((GameObject)value).GetComponent<MonoBehaviour>() : value;
             FieldInfo field = Field(owner.GetType(), name);
@@ -187,14 +190,15 @@ public static class SceneLoader
         return value;
     }
 
-    private static FieldInfo Field(Type type, string name)
+    private static FieldInfo Field(Type type, string name, bool needed = true)
     {
         for (Type t = type; t != null; t = t.BaseType)
         {
             FieldInfo field = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
             if (field != null) return field;
         }
-        throw new MissingFieldException(type.Name, name);
+        if (needed) throw new MissingFieldException(type.Name, name);
+        return null;
     }
 
     private static void Set(string path, string[] values)
