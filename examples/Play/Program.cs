@@ -63,7 +63,7 @@ public static class Program
             case "press":
                 KeyValuePair<GameObject, Action> button;
                 if (!SceneLoader.buttons.TryGetValue(arg, out button)) return "no button " + arg;
-                if (!button.Key.activeInHierarchy || !button.Key.GetComponent<Collider>().enabled) return arg + " can't be pressed now";
+                if (!Pressable(button.Key)) return arg + " can't be pressed now";
                 button.Value();
                 Engine.Run(0.1f);
                 break;
@@ -80,6 +80,13 @@ public static class Program
         return Status();
     }
 
+    // Active, with its collider on.
+    private static bool Pressable(GameObject button)
+    {
+        Collider2D collider2d = button.GetComponent<Collider2D>();
+        return button.activeInHierarchy && (collider2d != null ? collider2d.enabled : button.GetComponent<Collider>().enabled);
+    }
+
     // scene | screen and location | close-up | text frame | buttons | item box
     public static string Status()
     {
@@ -87,6 +94,13 @@ public static class Program
         if (game == null) return "[" + Engine.scene + "] no scene list: its scripts are not in src/";
         UIManager ui = game.ui;
         List<string> parts = new List<string> { Engine.scene };
+        if (game.up_screen.now_up == null)
+        {
+            // A scene that never starts GameManager's UI (the stage select): its buttons and objects.
+            parts.Add("pressable [" + string.Join(" ", SceneLoader.buttons.Where(b => Pressable(b.Value.Key)).Select(b => b.Key)) + "]");
+            parts.Add("shown [" + string.Join(" ", SceneLoader.ui_objects.Where(o => o.activeInHierarchy && !SceneLoader.buttons.ContainsKey(o.name)).Select(o => o.name)) + "]");
+            return string.Join(" | ", parts);
+        }
         parts.Add("screen " + game.screen.now_screen + " \"" + ui.tool.top.location_label.text + "\"");
         parts.Add("up " + (game.up_screen.now_up == string.Empty ? "-" : game.up_screen.now_up));
         if (ui.tool.bottom.text_frame.activeInHierarchy)
@@ -94,16 +108,19 @@ public static class Program
             string speaker = ui.chara.name_labels.text == string.Empty ? string.Empty : ui.chara.name_labels.text + ": ";
             parts.Add(speaker + "\"" + ui.text.text_labels.text + "\"" + (ui.text.text_completed ? " (done)" : " ..."));
         }
-        string[] shown = { ui.tool.action.btn_tap.activeSelf ? "tap" : null, ui.tool.action.btn_back.activeSelf ? "back" : null };
+        string[] shown = { ui.tool.action.btn_tap.activeInHierarchy ? "tap" : null, ui.tool.action.btn_back.activeInHierarchy ? "back" : null };
         parts.Add("action " + (shown.Any(s => s != null) ? string.Join("+", shown.Where(s => s != null)) : "-"));
-        if (ui.tool.move.obj.activeSelf)
+        if (ui.tool.move.obj.activeInHierarchy)
         {
             UI_Tool.Move move = ui.tool.move;
             parts.Add("move " + string.Join("+", new[] { move.btn_left.activeSelf ? "left" : null, move.btn_center.activeSelf ? "center" : null, move.btn_right.activeSelf ? "right" : null }.Where(s => s != null)));
         }
         if (ui.clear.obj.activeInHierarchy) parts.Add("CLEAR");
+        if (ui.joint.obj.activeInHierarchy) parts.Add("joint");
+        if (ui.menu.obj.activeInHierarchy) parts.Add("menu");
+        if (ui.hint.obj.activeInHierarchy) parts.Add("hint " + string.Join("/", ui.hint.tabs.Select(t => t.activeSelf ? "[" + ui.hint.labels[System.Array.IndexOf(ui.hint.tabs, t)].text + "]" : "-")));
         string state = game.item.item_state;
-        IEnumerable<string> items = game.item.box_state.Where(s => s != string.Empty)
+        IEnumerable<string> items = (game.item.box_state ?? new string[0]).Where(s => s != string.Empty)
             .Select(s => state == s ? s + "*" : state == s + "_up" ? s + "*zoom" : s);
         parts.Add("items [" + string.Join(" ", items) + "]");
         return string.Join(" | ", parts);

@@ -33,6 +33,8 @@ public static class SceneLoader
     private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     public static readonly Dictionary<string, Action> clicks = new Dictionary<string, Action>();
     public static readonly Dictionary<string, KeyValuePair<GameObject, Action>> buttons = new Dictionary<string, KeyValuePair<GameObject, Action>>();
+    public static readonly List<GameObject> ui_objects = new List<GameObject>();
+    private static readonly HashSet<GameObject> declared = new HashSet<GameObject>();     // made by the list's lines
     public static GameManager manager;
     private static int serial;
 
@@ -45,6 +47,8 @@ public static class SceneLoader
     public static void Build(string scene)
     {
         serial = 0;
+        ui_objects.Clear();
+        declared.Clear();
         Stack<KeyValuePair<int, Transform>> parents = new Stack<KeyValuePair<int, Transform>>();
         foreach (string raw in Lines(scene))
         {
@@ -80,7 +84,8 @@ public static class SceneLoader
                     parents.Push(new KeyValuePair<int, Transform>(0, up.transform));
                     break;
                 case "ui":
-                    Make(words.Skip(1).ToArray(), null, 0).transform.position = new Vector3(serial * 3, -1000);
+                    ui_objects.Add(Make(words.Skip(1).ToArray(), null, 0));
+                    ui_objects.Last().transform.position = new Vector3(serial * 3, -1000);
                     break;
                 case "add":
                     GameObject target = Obj(Resolve(words[1]));
@@ -99,7 +104,7 @@ public static class SceneLoader
                     break;
                 case "press":
                     GameObject button = Named(words[1]) ?? Obj(Resolve(words[1]));
-                    if (button.GetComponent<Collider>() == null) button.AddComponent<Collider>();
+                    if (button.GetComponent<Collider>() == null && button.GetComponent<Collider2D>() == null) button.AddComponent<Collider>();
                     button.transform.position = new Vector3(++serial * 3, -1000);
                     buttons[button.name] = new KeyValuePair<GameObject, Action>(button, Method(words[2], words.ElementAtOrDefault(3)));
                     break;
@@ -150,6 +155,7 @@ public static class SceneLoader
     private static GameObject Make(string[] words, Transform parent, float z)
     {
         GameObject obj = new GameObject(words[0]);
+        declared.Add(obj);
         obj.transform.parent = parent;
         obj.transform.position = new Vector3(++serial * 3, 0, parent == null ? z : parent.position.z);
         obj.AddComponent<SpriteRenderer>();
@@ -171,7 +177,7 @@ public static class SceneLoader
 
     public static GameObject Named(string name)
     {
-        return Engine.objects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        return Engine.objects.Where(o => o.name == name).OrderBy(o => declared.Contains(o) ? 0 : 1).ThenBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
     }
 
     // The value at a field path from the manager (or from a named object's script), made on the way
@@ -205,6 +211,7 @@ public static class SceneLoader
     {
         int dot = path.LastIndexOf('.');
         object owner = dot < 0 ? manager : Resolve(path.Substring(0, dot));
+        if (owner is GameObject) owner = ((GameObject)owner).GetComponent<MonoBehaviour>();
         FieldInfo field = Field(owner.GetType(), path.Substring(dot + 1));
         Type type = field.FieldType;
         if (type.IsArray)
@@ -237,6 +244,7 @@ public static class SceneLoader
     {
         int dot = name.LastIndexOf('.');
         object target = dot < 0 ? manager : Resolve(name.Substring(0, dot));
+        if (target is GameObject) target = ((GameObject)target).GetComponent<MonoBehaviour>();
         MethodInfo method = target.GetType().GetMethods(Fields).First(m => m.Name == name.Substring(dot + 1) && m.GetParameters().Length == (arg == null ? 0 : 1));
         return () =>
         {
