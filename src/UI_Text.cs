@@ -14,7 +14,7 @@ public class UI_Text : MonoBehaviour
     public bool text_completed { get; set; }
     public string text_gimmic { get; set; }
 
-    private int scroll_id;              // 新しい表示が始まると古いスクロールは止まる
+    private int scroll_id;              // 新しい表示・スキップで古いスクロールは止まる
 
     public IEnumerator TextScrollShow(UILabel label, TextEvent text_event, int text_num)
     {
@@ -26,9 +26,10 @@ public class UI_Text : MonoBehaviour
         {
             label.text = line.text.Substring(0, length);
             yield return null;
-            if (id != scroll_id)
+            while (id != scroll_id)
             {
-                yield break;
+                // 止められたスクロールは終わらない: 待っている側は先へ進まない(新しい行が引き継ぐ)
+                yield return null;
             }
         }
         label.text = line.text;
