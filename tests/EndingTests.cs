@@ -14,6 +14,7 @@ public class EndingTests
     public void Ending_plays_from_its_start_to_the_review_prompt()
     {
         Engine.Reset();
+        PlayerPrefs.SetString("reviewurl", "https://store.example/app");
         Program.Start("Ending");
         Assert.Contains("up TextUp | Ane: \"Ending 0\" (done) | action tap", Scene.Play("wait 4"));
         Assert.Equal(1f, SceneLoader.Named("Deco_0").GetComponent<TweenAlpha>().factor);
@@ -39,7 +40,10 @@ public class EndingTests
         Assert.Equal(new[] { true, false, false, false }, Shown("Result_Thanks", "Result_Review", "Btn_Frame_0", "Btn_Frame_1"));
         Assert.Equal("btn_back can't be pressed now", Scene.Play("wait 3", "press btn_back"));
         Assert.Equal(new[] { true, true, true }, Shown("Result_Review", "Btn_Frame_0", "Btn_Frame_1"));
-        Assert.Equal("Ending", Engine.scene);
+        Scene.Play("press Btn_Frame_0");
+        Assert.Equal("https://store.example/app", Application.opened_urls.Last());
+        Scene.Play("press Btn_Frame_1", "wait 2");
+        Assert.Equal("Title", Engine.scene);
         Assert.Empty(Engine.errors);
     }
 }
