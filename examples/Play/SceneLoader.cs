@@ -205,6 +205,7 @@ public static class SceneLoader
     {
         int dot = path.LastIndexOf('.');
         object owner = dot < 0 ? manager : Resolve(path.Substring(0, dot));
+        if (owner is GameObject) owner = ((GameObject)owner).GetComponent<MonoBehaviour>();
         FieldInfo field = Field(owner.GetType(), path.Substring(dot + 1));
         Type type = field.FieldType;
         if (type.IsArray)
