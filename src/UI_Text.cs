@@ -28,7 +28,9 @@ public class UI_Text : MonoBehaviour
             yield return null;
             if (id != scroll_id)
             {
-                yield break;
+                // A newer line took the window: this scroll stops for good, as a stopped coroutine
+                // does, so the superseded line's TextRun never reaches its end-of-text step.
+                yield return new WaitForSeconds(float.PositiveInfinity);
             }
         }
         label.text = line.text;
