@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 // Stage01 and the common jobs it first exercises: room moves, close-ups and their doors.
@@ -48,8 +47,7 @@ public class Stage01Tests
         Assert.Contains("up TextUp | Ane: \"Clear 0\"", Scene.Play("tap St01_Letter", "wait 1"));
         Assert.Contains("up St01_Letter_Open | Ane: \"Clear' 0\"", Scene.Play("press btn_back", "wait 4"));
         Assert.Contains("CLEAR", Scene.Play("press btn_back", "wait 3"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage1"));
-        Assert.Contains(UnityWebRequest.sent, r => r.StartsWith("200 ") && r.EndsWith("/sisters/clear.php?stage=1"));
+        Scene.Cleared(1);
         Assert.Empty(Engine.errors);
     }
 

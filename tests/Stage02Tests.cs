@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 // Stage02: the event blocker, the aid box's lock (2130), the boy, the key and the pencil pieces.
@@ -40,8 +39,7 @@ public class Stage02Tests
         Scene.Play("press btn_back", "press btn_back", "press Item_0", "press btn_center", "press btn_right", "tap St02_Boy");
         Assert.Contains("up TextUp | Ane: \"Clear 0\"", Scene.Play("wait 4"));
         Assert.Contains("CLEAR", Scene.Play("press btn_back", "wait 3"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage2"));
-        Assert.Contains(UnityWebRequest.sent, r => r.StartsWith("200 ") && r.EndsWith("/sisters/clear.php?stage=2"));
+        Scene.Cleared(2);
         Assert.Contains("2130", game.answer_dl);
         Assert.Empty(Engine.errors);
     }

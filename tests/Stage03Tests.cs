@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 // Stage03: the board's dials (1302) for the mother's sign, the album's lock (201) and its photos,
@@ -58,8 +57,7 @@ public class Stage03Tests
         Assert.Contains("screen 2 \"Living\" | up TextUp | Ane: \"Clear 0\" (done) | action back | items []",
             Scene.Play("press btn_back", "press btn_back", "press btn_left", "press Item_0", "tap St03_BBA", "wait 2.5"));
         Assert.Contains("CLEAR", Scene.Play("press btn_back", "wait 3"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage3"));
-        Assert.Contains(UnityWebRequest.sent, r => r.StartsWith("200 ") && r.EndsWith("/sisters/clear.php?stage=3"));
+        Scene.Cleared(3);
         Assert.Contains("1302", game.answer_dl);
         Assert.Empty(Engine.errors);
     }

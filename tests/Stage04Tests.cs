@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 // Stage04: the pond's box (lock 3120), its light and switch, the ditch, the rod and the ring.
@@ -50,8 +49,7 @@ public class Stage04Tests
 
         Assert.Contains("up St04_Earring | Ane: \"Clear 0\" (done)", Scene.Play("press btn_back", "press Item_1", "press Item_1", "tap St04_Earring", "wait 4"));
         Assert.Contains("CLEAR", Scene.Play("press btn_back", "wait 3"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage4"));
-        Assert.Contains(UnityWebRequest.sent, r => r.StartsWith("200 ") && r.EndsWith("/sisters/clear.php?stage=4"));
+        Scene.Cleared(4);
         Assert.Empty(Engine.errors);
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 // Stage05: the sign on the balcony, the bucket's dials (213), the paper and the scoop, the case.
@@ -45,8 +44,7 @@ public class Stage05Tests
         Assert.True(SceneLoader.Named("St05_Letter").activeInHierarchy, "the case stays open after the memo's text");
         Assert.Contains("up St05_LetterText | Ane: \"Clear 0\" (done) | action back", Scene.Play("press btn_back", "tap St05_Letter", "wait 6"));
         Assert.Contains("CLEAR", Scene.Play("press btn_back", "wait 3"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage5"));
-        Assert.Contains(UnityWebRequest.sent, r => r.StartsWith("200 ") && r.EndsWith("/sisters/clear.php?stage=5"));
+        Scene.Cleared(5);
         Assert.Empty(Engine.errors);
     }
 

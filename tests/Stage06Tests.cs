@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 // Stage06: the map half from the park's case, the toolbox from the truck and its lock (2013), the
@@ -55,8 +54,7 @@ public class Stage06Tests
         Assert.Contains("Ane: \"Clear' 0\"", Scene.Play(Tap, Wait, Back, "wait 3"));
         Assert.Equal(0f, SceneLoader.Named("St06_Track_Gone").GetComponent<SpriteRenderer>().color.a);
         Assert.Contains("CLEAR", Scene.Play(Tap, Wait, Back, "wait 3"));
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage6"));
-        Assert.Contains(UnityWebRequest.sent, r => r.StartsWith("200 ") && r.EndsWith("/sisters/clear.php?stage=6"));
+        Scene.Cleared(6);
         Assert.Empty(Engine.errors);
     }
 

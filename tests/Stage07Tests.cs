@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Networking;
 using Xunit;
 
 // Stage07: the pliers for the card on the sign, the map halves joined, the fence's lock and the gate
@@ -42,8 +41,7 @@ public class Stage07Tests
 
         Scene.Play("press btn_back", "wait 5");
         Assert.Equal("Stage07 answer: 2413", game.answer_dl);
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage7"));
-        Assert.Contains(UnityWebRequest.sent, r => r.StartsWith("200 ") && r.EndsWith("/sisters/clear.php?stage=7"));
+        Scene.Cleared(7);
         Assert.Equal("Ending", Engine.scene);
         Assert.IsType<EndingManager>(SceneLoader.manager);
         Assert.Empty(Engine.errors);
