@@ -80,7 +80,7 @@ public class LockTests
     public void Combination_lock_cycles_each_element_and_clears_once_on_the_answer(Type type, string mode)
     {
         int[] clear = { 0 }, faild = { 0 };
-        Color[] colors = { Color.black, new Color(1, 0, 0), Color.white };
+        Color[] colors = { new Color(0, 0, 0), new Color(1, 0, 0), Color.white };
         Vector3[] places = { Vector3.zero, new Vector3(1, 0), new Vector3(2, 0) };
         Sprite[] sprites = { new Sprite(), new Sprite(), new Sprite() };
         GameObject[] elements = new GameObject[3];

@@ -43,11 +43,6 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public bool activeSelf
         {
             get { return active; }
@@ -89,12 +84,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return components.OfType<T>().ToArray();
-        }
-
-        // The active object of that name, as the engine finds it.
-        public static GameObject Find(string name)
-        {
-            return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
     }
 

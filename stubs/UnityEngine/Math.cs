@@ -90,11 +90,6 @@ namespace UnityEngine
             get { return new Color(1, 1, 1); }
         }
 
-        public static Color black
-        {
-            get { return new Color(0, 0, 0); }
-        }
-
         public override string ToString()
         {
             return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
