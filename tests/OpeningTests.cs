@@ -10,10 +10,7 @@ public class OpeningTests
 
     public OpeningTests()
     {
-        Engine.Reset();
-        Program.Start("Opening");
-        game = SceneLoader.manager;
-        Program.Command("wait 5");
+        game = Scene.Begin("Opening", "wait 5");
     }
 
     [Fact]

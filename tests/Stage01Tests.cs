@@ -9,10 +9,7 @@ public class Stage01Tests
 
     public Stage01Tests()
     {
-        Engine.Reset();
-        Program.Start("Stage01");
-        game = SceneLoader.manager;
-        Scene.Play("wait 6", "press btn_tap", "wait 1", "press btn_back");
+        game = Scene.Begin("Stage01", "wait 6", "press btn_tap", "wait 1", "press btn_back");
     }
 
     [Fact]

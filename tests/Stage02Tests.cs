@@ -8,26 +8,23 @@ public class Stage02Tests
 
     public Stage02Tests()
     {
-        Engine.Reset();
-        Program.Start("Stage02");
-        game = SceneLoader.manager;
-        Scene.Play("wait 6", "press btn_tap", "wait 1", "press btn_back");
+        game = Scene.Begin("Stage02", "wait 6", "press btn_tap", "wait 1", "press btn_back");
     }
 
     [Fact]
     public void Stage02_plays_from_its_start_to_the_clear()
     {
-        Assert.True(On("St02_Tuto_Move"));
+        Assert.True(Scene.Shown("St02_Tuto_Move"));
         Assert.Contains("up TextUp | Ane: \"Stage 0\"", Scene.Play("tap St02_Boy", "wait 1"));
         Assert.Contains("screen 2 \"Shelf\" | up TextUp | Ane: \"Intro' 0\"", Scene.Play("press btn_back", "press btn_left", "press btn_left", "wait 2"));
-        Assert.False(On("St02_Tuto_Move") || On("St02_EventBlocker"));
+        Assert.False(Scene.Shown("St02_Tuto_Move") || Scene.Shown("St02_EventBlocker"));
 
         Scene.Play("press btn_tap", "wait 1", "press btn_back", "press btn_center", "tap St02_AidBox");
         Assert.Contains("up St02_AidBox | Ane: \"Common 2\"", Code("001222"));
         Scene.Play("press btn_back", "tap St02_Box_Close", "tap St02_Aid_01", "tap St02_Aid_02", "tap St02_Medicine", "wait 1");
         Scene.Play("press btn_back", "press btn_back", "press btn_right", "press Item_0", "tap St02_Boy");
         Assert.Contains("up TextUp | Ane: \"Stage' 0\"", Scene.Play("wait 2"));
-        Assert.True(On("St02_Bandage") && !On("St02_Boy_Face_0"));
+        Assert.True(Scene.Shown("St02_Bandage") && !Scene.Shown("St02_Boy_Face_0"));
 
         Assert.Contains("items [item_pencil_01]", Scene.Play("press btn_back", "tap St02_Pencile_01", "wait 1"));
         Assert.Contains("items [item_pencil_04]", Scene.Play("press btn_back", "press btn_back", "press btn_left", "tap St02_Pencile_02", "wait 1"));
@@ -53,18 +50,18 @@ public class Stage02Tests
         Assert.Contains("up St02_AidBox | action back", Scene.Play("press btn_back", "wait 1"));
         Assert.False(game.btn.bottom_limiter || game.btn.top_limiter);
         Assert.Contains("Ane: \"Common 2\"", Code("333"));
-        Assert.False(On("St02_Input") || On("St02_Tag"));
+        Assert.False(Scene.Shown("St02_Input") || Scene.Shown("St02_Tag"));
 
         Scene.Play("press btn_back", "tap St02_Box_Close", "tap St02_Box_Open");
-        Assert.True(On("St02_Box_Close") && !On("St02_Box_Open"));
+        Assert.True(Scene.Shown("St02_Box_Close") && !Scene.Shown("St02_Box_Open"));
         Scene.Play("tap St02_Box_Close", "tap St02_Aid_02", "tap St02_Medicine");
-        Assert.True(On("St02_Aid_02") && On("St02_Medicine"));
+        Assert.True(Scene.Shown("St02_Aid_02") && Scene.Shown("St02_Medicine"));
         Scene.Play("tap St02_Aid_01", "tap St02_Aid_02");
-        Assert.False(On("St02_Aid_01") || On("St02_Aid_02"));
+        Assert.False(Scene.Shown("St02_Aid_01") || Scene.Shown("St02_Aid_02"));
 
         AudioController.played.Clear();
         Assert.Contains("up - ", Scene.Play("press btn_back"));
-        Assert.True(On("St02_Box_Close") && !On("St02_Box_Open"));
+        Assert.True(Scene.Shown("St02_Box_Close") && !Scene.Shown("St02_Box_Open"));
         Assert.DoesNotContain("st01_open_compact", AudioController.played);
     }
 
@@ -77,13 +74,13 @@ public class Stage02Tests
         Scene.Play("press btn_back", "press btn_back", "press btn_right");
         Assert.Contains("Ane: \"Stage 2\"", Scene.Play("tap St02_Boy", "wait 1"));
         Assert.Contains("Ane: \"Stage 4\"", Scene.Play("press btn_back", "tap St02_Pencile_01", "wait 1"));
-        Assert.True(On("St02_Pencile_01"));
+        Assert.True(Scene.Shown("St02_Pencile_01"));
 
         Scene.Play("press btn_back", "press Item_0", "tap St02_Boy", "wait 2", "press btn_back", "press btn_left");
         Assert.Contains("items [item_pencil_02]", Scene.Play("tap St02_Pencile_02", "wait 1", "press btn_back", "press btn_back"));
         Scene.Play("press btn_left", "tap St02_Key", "wait 1", "press btn_back", "press btn_back", "tap Sc00_Shelf");
         Assert.Contains("Ane: \"Common 0\"", Scene.Play("tap St02_Lock", "wait 1"));
-        Assert.True(On("St02_Lock"));
+        Assert.True(Scene.Shown("St02_Lock"));
         Scene.Play("press btn_back", "press Item_1", "tap St02_Lock", "wait 3", "press btn_back", "tap Sc00_Shelf_Close");
         Assert.Contains("items [item_pencil_06]", Scene.Play("tap St02_Pencile_03", "wait 1", "press btn_back", "press btn_back"));
 
@@ -103,10 +100,5 @@ public class Stage02Tests
     {
         foreach (char key in keys) Scene.Play("tap St02_Btn_" + key, "wait 0.1");
         return wait ? Scene.Play("wait 2.5") : null;
-    }
-
-    private static bool On(string name)
-    {
-        return SceneLoader.Named(name).activeSelf;
     }
 }

@@ -9,10 +9,7 @@ public class Stage03Tests
 
     public Stage03Tests()
     {
-        Engine.Reset();
-        Program.Start("Stage03");
-        game = SceneLoader.manager;
-        Scene.Play("wait 6", "press btn_tap", "wait 1", "press btn_back");
+        game = Scene.Begin("Stage03", "wait 6", "press btn_tap", "wait 1", "press btn_back");
     }
 
     // The mother's talk the first time on screen 1: it hands over the board, then back to TextUp.

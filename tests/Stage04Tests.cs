@@ -8,9 +8,7 @@ public class Stage04Tests
 
     public Stage04Tests()
     {
-        Engine.Reset();
-        Program.Start("Stage04");
-        Scene.Play("wait 6", "press btn_tap", "wait 1");
+        Scene.Begin("Stage04", "wait 6", "press btn_tap", "wait 1");
     }
 
     private static bool Shown(string name) => SceneLoader.Named(name).activeInHierarchy;

@@ -8,10 +8,7 @@ public class Stage05Tests
 
     public Stage05Tests()
     {
-        Engine.Reset();
-        Program.Start("Stage05");
-        game = SceneLoader.manager;
-        Scene.Play("wait 6", "press btn_tap", "wait 1", "press btn_tap", "wait 2");
+        game = Scene.Begin("Stage05", "wait 6", "press btn_tap", "wait 1", "press btn_tap", "wait 2");
     }
 
     private static string Dial(params string[] keys)

@@ -13,13 +13,7 @@ public class Stage06Tests
 
     public Stage06Tests()
     {
-        Engine.Reset();
-        Program.Start("Stage06");
-    }
-
-    private static bool Shown(string name)
-    {
-        return SceneLoader.Named(name).activeSelf;
+        Scene.Begin("Stage06");
     }
 
     [Fact]
@@ -28,7 +22,7 @@ public class Stage06Tests
         Assert.Contains("screen 5 \"Park\" | up Sc05_Case | Ane: \"Intro 0\"", Scene.Play("wait 6"));
         Assert.Contains("up item_maphalf_01 | Ane: \"Intro' 0\"", Scene.Play(Tap, Wait, Back, Wait));
         Assert.Contains("up TextUp | Ane: \"Intro' 6\"", Scene.Play(Tap, Wait, Back, "wait 3"));
-        Assert.False(Shown("St06_Hole"));
+        Assert.False(Scene.Shown("St06_Hole"));
         Assert.Contains("screen 6 \"Pool\" | up TextUp | Ane: \"Intro'' 0\"", Scene.Play(Tap, Wait, Back, "wait 4"));
         Assert.Contains("up - | action - | move center | items [item_maphalf_01]", Scene.Play(Tap, "wait 0.5", Tap, Wait, Back));
 
@@ -36,21 +30,21 @@ public class Stage06Tests
         Scene.Play(Back);
         Scene.Play(zoom);
         Assert.Contains("up item_toolbox_01 | Ane: \"Common 2\"", Scene.Play(code));
-        Assert.True(Shown("St06_Tool_Open") && !Shown("St06_Input"));
+        Assert.True(Scene.Shown("St06_Tool_Open") && !Scene.Shown("St06_Input"));
         Assert.Contains("Ane: \"Stage'' 0\"", Scene.Play(Back, Back, "tap St06_Farmar", Wait));
         Scene.Play(Tap, Wait, Tap, Wait, Tap, Wait);
-        Assert.True(Shown("St06_Hand_02") && !Shown("St06_Hand_01"));
+        Assert.True(Scene.Shown("St06_Hand_02") && !Scene.Shown("St06_Hand_01"));
         Assert.Contains("up - | action - | move center | items [item_maphalf_01]", Scene.Play(Back));
 
         Assert.Contains("screen 4 \"Balcony\" | up TextUp | Ane: \"Stage''' 0\" (done) | action back", Scene.Play("press btn_center", "wait 2", "press btn_right", "wait 2", "tap Sc04_ZZY", Wait));
         Scene.Play(Back, "tap Sc04_Park", "wait 2", "press btn_left", "wait 5");
-        Assert.False(Shown("Sc04_ZZY"));
+        Assert.False(Scene.Shown("Sc04_ZZY"));
         Assert.Contains("screen 6 \"Pool\" | up TextUp | Ane: \"Stage'''' 0\"", Scene.Play("wait 0"));
         Assert.Contains("Ane: \"Stage'''' 4\"", Scene.Play(Tap, Wait, Tap, Wait, Back, "wait 3"));
-        Assert.True(Shown("St06_Track_Gone") && !Shown("St06_Track") && !Shown("St06_Farmar"));
+        Assert.True(Scene.Shown("St06_Track_Gone") && !Scene.Shown("St06_Track") && !Scene.Shown("St06_Farmar"));
         Assert.Contains("Ane: \"Clear 0\"", Scene.Play(Tap, Wait, Back, "wait 3"));
         Assert.Contains("Ane: \"Clear 6\"", Scene.Play(Tap, Wait, Tap, Wait, Back, "wait 3"));
-        Assert.True(Shown("St06_Farmar_Door"));
+        Assert.True(Scene.Shown("St06_Farmar_Door"));
         Assert.Contains("Ane: \"Clear' 0\"", Scene.Play(Tap, Wait, Back, "wait 3"));
         Assert.Equal(0f, SceneLoader.Named("St06_Track_Gone").GetComponent<SpriteRenderer>().color.a);
         Assert.Contains("CLEAR", Scene.Play(Tap, Wait, Back, "wait 3"));
@@ -83,19 +77,19 @@ public class Stage06Tests
         Scene.Play("tap St06_Tool_Close", "tap St06_Dial_1", "wait 0.3", "tap St06_Dial_1");
         Assert.True(SceneLoader.manager.btn.bottom_limiter);
         Assert.Contains("up item_toolbox_01 | action back", Scene.Play(Wait));
-        Assert.False(SceneLoader.manager.btn.bottom_limiter || Shown("St06_Tool_Open"));
-        Assert.True(Shown("St06_Input"));
+        Assert.False(SceneLoader.manager.btn.bottom_limiter || Scene.Shown("St06_Tool_Open"));
+        Assert.True(Scene.Shown("St06_Input"));
 
         Scene.Play("tap St06_Dial_1", "tap St06_Dial_1");
         Scene.Play(code);
         Assert.Contains("up item_toolbox_01 | action back", Scene.Play(Back));
-        Assert.True(Shown("St06_Tool_Close") && !Shown("St06_Tool_Open"));
+        Assert.True(Scene.Shown("St06_Tool_Close") && !Scene.Shown("St06_Tool_Open"));
         Scene.Play("tap St06_Tool_Close");
-        Assert.True(Shown("St06_Tool_Open"));
+        Assert.True(Scene.Shown("St06_Tool_Open"));
 
         Assert.Contains("Ane: \"Common 20\"", Scene.Play(Back, Back, "press btn_center", "wait 2", "press btn_right", "wait 2", "tap Sc04_ZZY", Wait));
         Scene.Play(Back, "tap Sc04_Park", "wait 2", "press btn_left", "wait 5");
-        Assert.True(Shown("Sc04_ZZY"));
+        Assert.True(Scene.Shown("Sc04_ZZY"));
         Assert.Contains("screen 6 \"Pool\" | up - | action - | move center", Scene.Play("wait 0"));
         Assert.Empty(Engine.errors);
     }

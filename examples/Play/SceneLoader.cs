@@ -6,11 +6,12 @@
 //   screen <n> <Location name>      a location: its objects follow, indented (children deeper)
 //   up <Name>                       a close-up: its objects follow, indented
 //   ui <Name> [Component...]        an interface object, away from the room's taps
-//     object lines: <Name> [hidden] [off] [Component...]  (hidden: inactive; off: collider off)
+//     object lines: <Name> [hidden] [off] [nocollider] [Component...]  (hidden: inactive; off: its
+//     collider off; nocollider: none, as for a picture that no tap should meet)
 //   add <path> <Component>...       components on the object at that field path
 //   set <path> <value>...           a field (a path starts at a manager field or an object's name, then
-//                                   goes through its script's fields): objects by name, numbers, text, x,y,z vectors, r,g,b colours,
-//                                   sprites by name
+//                                   goes through its script's fields): objects by name, numbers,
+//                                   text, x,y,z vectors, r,g,b colours, sprites by name
 //   event <path> <Method> [arg]     a UnityEvent field calls the manager's method
 //   click <Name> <Method> [arg]     a tap on that object also calls it (as NGUI's OnClick)
 //   press <path or Name> <Method> [arg]   a UI button and the handler it calls

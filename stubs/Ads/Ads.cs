@@ -50,11 +50,8 @@ namespace AdExtension
     public class AdManager : Singleton<AdManager>
     {
         public static readonly List<string> shown = new List<string>();     // the ads on screen now
-        public bool initialized { get; private set; }
-
         public void Init()
         {
-            initialized = true;
             Debug.Log("Ad: init");
         }
 

@@ -1,12 +1,11 @@
-// Stand-in for the audio package's AudioController: it plays nothing, and keeps and prints what the
-// game asks it to play, stop, pause and resume.
+// Stand-in for the audio package's AudioController: it plays nothing; it keeps the sounds asked for
+// and whether all is paused, and prints what the game asks it to play, stop, pause and resume.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class AudioController : SingletonMonoBehaviour<AudioController>
 {
     public static readonly List<string> played = new List<string>();
-    public static string music { get; private set; }
     public static bool paused { get; private set; }
 
     public static void Play(string name)
@@ -17,13 +16,11 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 
     public static void PlayMusic(string name)
     {
-        music = name;
         Debug.Log("Music: " + name);
     }
 
     public static void StopMusic(float fade_out)
     {
-        music = null;
         Debug.Log("Music: stop");
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's colliders, cameras, touch input, sprites and screen. The cameras map
 // a screen point to the same world point, and a ray from the screen goes along +z: the collider
 // nearest the camera (the lowest z) is in front.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -33,20 +32,15 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hit, float max_distance)
         {
             hit = new RaycastHit();
-            hit.collider = Under<Collider>(ray.origin, c => c.enabled);
+            hit.collider = Under<Collider>(ray.origin, c => c.enabled, c => c.bounds);
             return hit.collider != null;
         }
 
-        internal static T Under<T>(Vector2 point, System.Func<T, bool> enabled) where T : Component
+        internal static T Under<T>(Vector2 point, System.Func<T, bool> enabled, System.Func<T, Bounds> bounds) where T : Component
         {
             return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>()
-                .Where(c => enabled(c) && new Bounds(c.transform.position, Size(c)).ContainsPoint(point))
+                .Where(c => enabled(c) && bounds(c).ContainsPoint(point))
                 .OrderBy(c => c.transform.position.z).FirstOrDefault();
-        }
-
-        private static Vector3 Size(Component c)
-        {
-            return c is Collider ? ((Collider)c).size : ((Collider2D)c).size;
         }
     }
 
@@ -54,7 +48,7 @@ namespace UnityEngine
     {
         public static Collider2D OverlapPoint(Vector2 point)
         {
-            return Physics.Under<Collider2D>(point, c => c.enabled);
+            return Physics.Under<Collider2D>(point, c => c.enabled, c => c.bounds);
         }
     }
 
