@@ -56,6 +56,15 @@ public class Stage05Tests
     }
 
     [Fact]
+    public void The_park_left_arrow_leads_to_the_pool_and_back()
+    {
+        Scene.Play("press btn_back", "press btn_back", "tap Sc04_Park", "wait 2", "press btn_back");
+        Assert.Contains("screen 6 \"Pool\" | up - | action - | move center", Scene.Play("press btn_left", "wait 2"));
+        Assert.Contains("screen 5 \"Park\" | up - | action - | move left+right", Scene.Play("press btn_center", "wait 2"));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
     public void The_bucket_stays_locked_on_a_wrong_code_and_opens_on_the_right_one()
     {
         Scene.Play("press btn_back", "press btn_back", "tap Sc04_Park", "wait 2", "press btn_back", "tap Sc05_Bucket");
