@@ -74,6 +74,14 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void A_clear_kept_in_one_run_opens_the_next_stage_in_the_next_run()
+    {
+        Scene.Begin("Stage01").ui.clear.StageSave();
+        PlayerPrefs.file = PlayerPrefs.file;
+        Assert.Contains("pressable [btn_home BtnStage01 BtnStage02] | shown [ClearMark1]", Program.Start("Select"));
+    }
+
+    [Fact]
     public void Menu_takes_the_banners_blocks_the_screens_and_opens_the_help_menu()
     {
         PlayerPrefs.SetString("reviewurl", "https://store.example/app");

@@ -10,39 +10,74 @@ using System.Text.Json.Serialization;
 
 namespace UnityEngine
 {
-    // Kept for the run, in memory.
+    // Kept between runs in a file, as the engine keeps them for the user, and read back at the first use
+    // in a run. Removing the file starts afresh.
     public static class PlayerPrefs
     {
-        private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        private static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "EscapeGame", "prefs.json");
+        private static Dictionary<string, object> values;
+
+        // The file; pointing it at another reads that one's values, as a run started on it would.
+        public static string file
+        {
+            get { return path; }
+            set { path = value; values = null; }
+        }
+
+        private static Dictionary<string, object> Values
+        {
+            get { return values ?? (values = Load()); }
+        }
 
         public static int GetInt(string key, int default_value = 0)
         {
-            return values.TryGetValue(key, out object value) && value is int ? (int)value : default_value;
+            return Values.TryGetValue(key, out object value) && value is int ? (int)value : default_value;
         }
 
         public static string GetString(string key, string default_value = "")
         {
-            return values.TryGetValue(key, out object value) && value is string ? (string)value : default_value;
+            return Values.TryGetValue(key, out object value) && value is string ? (string)value : default_value;
         }
 
         public static void SetInt(string key, int value)
         {
-            values[key] = value;
+            Values[key] = value;
+            Save();
         }
 
         public static void SetString(string key, string value)
         {
-            values[key] = value;
+            Values[key] = value;
+            Save();
         }
 
         public static bool HasKey(string key)
         {
-            return values.ContainsKey(key);
+            return Values.ContainsKey(key);
         }
 
         public static void DeleteAll()
         {
-            values.Clear();
+            Values.Clear();
+            File.Delete(path);
+        }
+
+        // A JSON object: numbers for the ints, strings for the strings.
+        private static Dictionary<string, object> Load()
+        {
+            Dictionary<string, object> loaded = new Dictionary<string, object>();
+            if (!File.Exists(path)) return loaded;
+            foreach (JsonProperty kept in JsonDocument.Parse(File.ReadAllText(path)).RootElement.EnumerateObject())
+            {
+                loaded[kept.Name] = kept.Value.ValueKind == JsonValueKind.Number ? kept.Value.GetInt32() : kept.Value.GetString();
+            }
+            return loaded;
+        }
+
+        private static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, JsonSerializer.Serialize(values));
         }
     }
 
