@@ -65,7 +65,7 @@ public class Review : MonoBehaviour {
             Application.OpenURL("mailto:" + email + "?subject=" + subject);
             break;
         case ("Asobi"):
-            Application.OpenURL(review_url);
+            Application.OpenURL(asobi_url);
             break;
         }
     }

@@ -14,7 +14,6 @@ public class EndingTests
     public void Ending_plays_from_its_start_to_the_review_prompt()
     {
         Engine.Reset();
-        PlayerPrefs.SetString("reviewurl", "https://store.example/app");
         Program.Start("Ending");
         Assert.Contains("up TextUp | Ane: \"Ending 0\" (done) | action tap", Scene.Play("wait 4"));
         Assert.Equal(1f, SceneLoader.Named("Deco_0").GetComponent<TweenAlpha>().factor);

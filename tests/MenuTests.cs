@@ -84,13 +84,12 @@ public class MenuTests : IDisposable
     [Fact]
     public void Menu_takes_the_banners_blocks_the_screens_and_opens_the_help_menu()
     {
-        PlayerPrefs.SetString("reviewurl", "https://store.example/app");
         Stage01();
         Assert.Contains("| menu |", Scene.Play("press btn_menu"));
         Assert.Equal(new[] { "レクタングル" }, AdManager.shown);
         Assert.True(game.screen.blocker.activeSelf && game.up_screen.blocker.activeSelf);
         Scene.Play("press Help_Review", "press Help_More", "press Help_Report");
-        Assert.Equal("https://store.example/app", Application.opened_urls[1]);
+        Assert.Equal("http://more-games.example/apps", Application.opened_urls[1]);
         Assert.StartsWith("mailto:support@mail.example?subject=", Application.opened_urls[2]);
         Scene.Play("press Menu_Close");
         Assert.False(game.screen.blocker.activeSelf || game.up_screen.blocker.activeSelf);

@@ -75,9 +75,8 @@ public class PanelTests
     }
 
     [Fact]
-    public void Help_menu_opens_the_review_address_and_the_report_mail()
+    public void Help_menu_opens_the_review_address_more_games_and_the_report_mail()
     {
-        PlayerPrefs.SetString("reviewurl", "https://store.example/app");
         Review review = null;
         Engine.Load("Test", () => review = Scene.Add<Review>("Help"));
         Engine.Frame();
@@ -86,7 +85,7 @@ public class PanelTests
         Assert.True(AdInterstitial.IsExclusion);
         Assert.Equal(1, PlayerPrefs.GetInt("ReviewFin"));
         review.PreAsobi();
-        Assert.Equal(new[] { "https://store.example/app", "https://store.example/app" }, Application.opened_urls);
+        Assert.Equal(new[] { "https://store.example/app", "http://more-games.example/apps" }, Application.opened_urls);
 
         AdUtility.IsAd = false;
         AdInterstitial.IsExclusion = false;

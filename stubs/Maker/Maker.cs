@@ -1,6 +1,10 @@
 // Stand-in for the maker's shared library: string building, the game server's base address, the
-// saved data store and Crypt, which decodes nothing here (it returns its input).
-using UnityEngine;
+// data store (the values of ActData.json beside this file) and Crypt, which decodes nothing here (it
+// returns its input).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 public static class PublicMethod
 {
@@ -26,11 +30,14 @@ public static class Crypt
 
 namespace Act
 {
+    // The values that the maker's service hands the game, such as the store address "reviewurl".
     public static class ActData
     {
+        private static readonly Dictionary<string, string> values = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ActData.json")));
+
         public static string GetString(string key)
         {
-            return PlayerPrefs.GetString(key);
+            return values.TryGetValue(key, out string value) ? value : string.Empty;
         }
     }
 }
