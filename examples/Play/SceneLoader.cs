@@ -139,7 +139,7 @@ public static class SceneLoader
         }
     }
 
-    private static List<TextEvent> Texts(string name)
+    public static List<TextEvent> Texts(string name)
     {
         string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Texts", name + ".json"));
         List<TextEvent> events = new List<TextEvent>();
@@ -197,7 +197,7 @@ public static class SceneLoader
         return value;
     }
 
-    private static FieldInfo Field(Type type, string name, bool needed = true)
+    public static FieldInfo Field(Type type, string name, bool needed = true)
     {
         for (Type t = type; t != null; t = t.BaseType)
         {
