@@ -1058,8 +1058,8 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
     //ゲーム画面演出
     public void EventMode(bool enabled)
     {
-        // Unlike the other ad calls, this acts on banners only while ads_limiter is set.
-        if(ads_limiter)
+        // Like the other ad calls, this acts on banners only while ads_limiter is clear.
+        if(!ads_limiter)
         {
             if(enabled)
             {

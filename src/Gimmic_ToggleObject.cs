@@ -106,6 +106,7 @@ public class Gimmic_ToggleObject : MonoBehaviour
         {
             if ( mode == Mode.Sprite )
             {
+                input_objs[i].GetComponent<SpriteController>().ChangeNum(0);
             }
             else if ( mode == Mode.Color )
             {

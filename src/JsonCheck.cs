@@ -40,6 +40,7 @@ public class JsonCheck
             //エラー処理
             if (request.isNetworkError)
             {
+                IsError = true;
                 string message = AdExtensions.StringBuild(adcheck_url, "\n", request.responseCode, " :", request.error);
                 AdDebug.LogWarning(message);
             }

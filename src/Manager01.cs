@@ -549,7 +549,7 @@ public class Manager01 : GameManager
         yield return StartCoroutine(bottom_fade.FadeOut(1.5f, 1));
 
         AudioController.Play("st01_paper");
-        UpscreenShow("St01_Letter_Open", "soudoff");
+        UpscreenShow("St01_Letter_Open", "soundoff");
 
         yield return new WaitForSeconds(1.0f);
         // A 0.001s fade brings the bottom half back almost at once, to carry the clear text.

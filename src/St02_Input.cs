@@ -88,7 +88,7 @@ public class St02_Input : MonoBehaviour
     }
 
     /// <summary>
-    /// Sprite mode resets the numbers but leaves the displayed sprites as they were.
+    /// Puts every element back to its first state, the numbers and what they show alike.
     /// </summary>
     public void TenkeyReset()
     {
@@ -102,6 +102,7 @@ public class St02_Input : MonoBehaviour
             switch (mode)
             {
                 case Mode.Sprite:
+                    input_objs [i].GetComponent<SpriteController>().ChangeNum (0);
                     break;
                 case Mode.Color:
                     SpriteRenderer renderer_1 = input_objs [i].GetComponent<SpriteRenderer>();

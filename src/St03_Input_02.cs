@@ -87,7 +87,7 @@ public class St03_Input_02 : MonoBehaviour
     }
 
     /// <summary>
-    /// Sprite mode resets the numbers but leaves the displayed sprites as they were.
+    /// Puts every element back to its first state, the numbers and what they show alike.
     /// </summary>
     public void TenkeyReset()
     {
@@ -101,6 +101,7 @@ public class St03_Input_02 : MonoBehaviour
             switch (mode)
             {
                 case Mode.Sprite:
+                    input_objs [i].GetComponent<SpriteController>().ChangeNum (0);
                     break;
                 case Mode.Color:
                     SpriteRenderer renderer_1 = input_objs [i].GetComponent<SpriteRenderer>();

@@ -127,10 +127,9 @@ public class St05_Input : MonoBehaviour {
         }
         for (int i = 0; i < input_objs.Length; i++)
         {
-            // Sprite mode resets only the counters, not the shown sprites.
             if ((int)mode == (int)Mode.Sprite)
             {
-                continue;
+                input_objs[i].GetComponent<SpriteController>().ChangeNum(0);
             }
             else if (mode == Mode.Color)
             {

@@ -68,9 +68,9 @@ public class St07_Input : MonoBehaviour {
   public void TenkeyReset() {
     for (int a = 0; a < input_num.Length; a++) input_num[a] = 0;
     for (int a = 0; a < input_objs.Length; a++) {
-      // Sprite mode only resets the counters here, and the displayed sprites are not reset.
-      if (mode == Mode.Sprite) continue;
-      if (mode == Mode.Color) {
+      if (mode == Mode.Sprite) {
+        input_objs[a].GetComponent<SpriteController>().ChangeNum(0);
+      } else if (mode == Mode.Color) {
         input_objs[a].GetComponent<SpriteRenderer>().color = change_color[0];
       } else if (mode == Mode.Position) {
         input_objs[a].transform.localPosition = change_transform[0];

@@ -77,6 +77,9 @@ public class LockTests
     [InlineData(typeof(St03_Input_02), "Sprite")]
     [InlineData(typeof(St05_Input), "Rotation")]
     [InlineData(typeof(St07_Input), "Sprite")]
+    [InlineData(typeof(Gimmic_ToggleObject), "Sprite")]
+    [InlineData(typeof(St02_Input), "Sprite")]
+    [InlineData(typeof(St05_Input), "Sprite")]
     public void Combination_lock_cycles_each_element_and_clears_once_on_the_answer(Type type, string mode)
     {
         int[] clear = { 0 }, faild = { 0 };
@@ -112,11 +115,8 @@ public class LockTests
         Assert.True(elements.All(e => e.GetComponent<Collider>().enabled));
         if (type != typeof(Gimmic_ToggleObject)) Assert.Equal(1, faild[0]);
 
-        lockset.ToggleInput(1);
-        Assert.Equal(new[] { 2, 0, 1 }, (int[])lockset.input_num);
-        for (int i = 0; i < 2; i++)
+        void Shows(int i, int state)
         {
-            int state = 2 - 2 * i;
             switch (mode)
             {
                 case "Color": Assert.Equal(colors[state], elements[i].GetComponent<SpriteRenderer>().color); break;
@@ -125,7 +125,16 @@ public class LockTests
                 case "Sprite": Assert.Same(sprites[state], elements[i].GetComponent<SpriteRenderer>().sprite); break;
             }
         }
+        lockset.ToggleInput(1);
+        Assert.Equal(new[] { 2, 0, 1 }, (int[])lockset.input_num);
+        Shows(0, 2);
+        Shows(1, 0);
 
+        // A reset puts each element back to its first state, in what it shows too.
+        lockset.ToggleInput(101);
+        Assert.Equal(new[] { 0, 0, 0 }, (int[])lockset.input_num);
+        for (int i = 0; i < 3; i++) Shows(i, 0);
+        foreach (int key in new[] { 0, 0, 2 }) lockset.ToggleInput(key);
         lockset.ToggleInput(100);
         Assert.Equal(1, clear[0]);
         Assert.True(elements.All(e => !e.GetComponent<Collider>().enabled));

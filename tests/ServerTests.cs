@@ -60,5 +60,10 @@ public class ServerTests : IDisposable
         }
         Assert.True(JsonCheck.IsError);
         Assert.Equal(new[] { "admob", "unityads" }, JsonCheck.Data);
+
+        // No connection at all: the listener is gone.
+        Request(server);
+        Request("http://127.0.0.1:" + port);
+        Assert.True(JsonCheck.IsError);
     }
 }

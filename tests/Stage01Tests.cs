@@ -1,4 +1,5 @@
 using System.Linq;
+using AdExtension;
 using UnityEngine;
 using Xunit;
 
@@ -34,7 +35,10 @@ public class Stage01Tests
 
         Scene.Play("press btn_back", "tap Sc00_Box_Close", "tap St01_Compact", "wait 1", "press btn_back", "tap St01_Switch_01", "wait 1");
         Assert.Contains("up St01_Compact_Open", Scene.Play("tap St01_Btn_1", "wait 0.3", "tap St01_Btn_1", "wait 0.3", "tap St01_Btn_1", "wait 0.3", "tap St01_Btn_1"));
+        Scene.Play("wait 0.2");
+        Assert.DoesNotContain(AdManager.shown, ad => ad.Contains("バナー"));
         Assert.Contains("Ane: \"Common 4\"", Scene.Play("wait 3"));
+        Assert.Contains("上段バナー", AdManager.shown);
         Scene.Play("press btn_back", "tap St01_Btn_3", "wait 0.3", "tap St01_Btn_1", "wait 0.3", "tap St01_Btn_4", "wait 0.3", "tap St01_Btn_2");
         Assert.Contains("Ane: \"Stage 12\"", Scene.Play("wait 4"));
         Assert.True(SceneLoader.Named("St01_Light").activeSelf && SceneLoader.Named("St01_Light").GetComponent<Collider>().enabled);
