@@ -60,12 +60,11 @@ public class Manager06 : GameManager {
   }
   protected override void Gimmic(Transform obj3d = null, Transform obj2d = null) {
     base.Gimmic(obj3d, obj2d);
-    string text = string.Empty;
-    string text2 = string.Empty;
+    string tag3d = string.Empty;
+    string tag2d = string.Empty;
     if (obj3d != null) {
-      text = obj3d.name;
-      string text3 = text;
-      switch (text3) {
+      tag3d = obj3d.name;
+      switch (tag3d) {
       case "St06_Tool_Open":
         St06_Tool_Open(false);
         break;
@@ -88,9 +87,8 @@ public class Manager06 : GameManager {
       }
     }
     if (obj2d != null) {
-      text2 = obj2d.name;
-      string text3 = text2;
-      switch (text3) {
+      tag2d = obj2d.name;
+      switch (tag2d) {
       }
     }
   }

@@ -53,12 +53,11 @@ public class Manager07 : GameManager {
   }
   protected override void Gimmic(Transform obj3d = null, Transform obj2d = null) {
     base.Gimmic(obj3d, obj2d);
-    string text = string.Empty;
-    string text2 = string.Empty;
+    string tag3d = string.Empty;
+    string tag2d = string.Empty;
     if (obj3d != null) {
-      text = obj3d.name;
-      string text3 = text;
-      switch (text3) {
+      tag3d = obj3d.name;
+      switch (tag3d) {
       case "Sc07_Fance":
         // fance_text makes the fence hint show only on the first tap.
         if (fance_text == 0) {
@@ -110,9 +109,8 @@ public class Manager07 : GameManager {
       }
     }
     if (obj2d != null) {
-      text2 = obj2d.name;
-      string text3 = text2;
-      switch (text3) {
+      tag2d = obj2d.name;
+      switch (tag2d) {
       }
     }
   }
@@ -286,10 +284,10 @@ public class Manager07 : GameManager {
 		// Banners are hidden by name. The top banner is left alone when the stored terminal is
 		// "ios_tablet".
 		if (PlayerPrefs.GetString("use_terminal", "") != "ios_tablet") {
-	    AdExtension.Singleton<AdManager>.Instance.BannerHide("上段バナー");
+	    AdManager.Instance.BannerHide("上段バナー");
 		}
-    AdExtension.Singleton<AdManager>.Instance.BannerHide("下段バナー");
-		AdExtension.Singleton<AdManager>.Instance.BannerHide("下段バナーUP");
+    AdManager.Instance.BannerHide("下段バナー");
+		AdManager.Instance.BannerHide("下段バナーUP");
     // Starts the server send in parallel with the local save, and does not wait for it before
     // leaving the scene.
     StartCoroutine(ui.clear.ServerSend());
