@@ -67,20 +67,16 @@ public class St02_Input : MonoBehaviour
         switch (mode)
         {
             case Mode.Sprite:
-                SpriteController renderer_0 = input_objs [num].GetComponent<SpriteController>();
-                renderer_0.ChangeNum (input_num [num]);
+                input_objs [num].GetComponent<SpriteController>().ChangeNum (input_num [num]);
                 break;
             case Mode.Color:
-                SpriteRenderer renderer_1 = input_objs [num].GetComponent<SpriteRenderer>();
-                renderer_1.color = change_color [input_num [num]];
+                input_objs [num].GetComponent<SpriteRenderer>().color = change_color [input_num [num]];
                 break;
             case Mode.Position:
-                Transform transform_2 = input_objs [num].transform;
-                transform_2.localPosition = change_transform [input_num [num]];
+                input_objs [num].transform.localPosition = change_transform [input_num [num]];
                 break;
             case Mode.Rotation:
-                Transform transform_3 = input_objs [num].transform;
-                transform_3.localEulerAngles = change_transform [input_num [num]];
+                input_objs [num].transform.localEulerAngles = change_transform [input_num [num]];
                 break;
             default:
                 break;
@@ -105,8 +101,7 @@ public class St02_Input : MonoBehaviour
                     input_objs [i].GetComponent<SpriteController>().ChangeNum (0);
                     break;
                 case Mode.Color:
-                    SpriteRenderer renderer_1 = input_objs [i].GetComponent<SpriteRenderer>();
-                    renderer_1.color = change_color [0];
+                    input_objs [i].GetComponent<SpriteRenderer>().color = change_color [0];
                     break;
                 case Mode.Position:
                     input_objs [i].transform.localPosition = change_transform [0];

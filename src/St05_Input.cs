@@ -93,7 +93,7 @@ public class St05_Input : MonoBehaviour {
     /// <param name="num">番号</param>
     private void ToggleElement(int num)
     {
-        if ((int)mode == (int)Mode.Sprite)
+        if (mode == Mode.Sprite)
         {
             SpriteController sp = input_objs[num].GetComponent<SpriteController>();
             sp.ChangeNum(input_num[num]);
@@ -127,7 +127,7 @@ public class St05_Input : MonoBehaviour {
         }
         for (int i = 0; i < input_objs.Length; i++)
         {
-            if ((int)mode == (int)Mode.Sprite)
+            if (mode == Mode.Sprite)
             {
                 input_objs[i].GetComponent<SpriteController>().ChangeNum(0);
             }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// Combination lock. Each element cycles through input_max values, and the digits joined in order
@@ -22,9 +23,9 @@ public class St07_Input : MonoBehaviour {
   public bool autocheck;
   private bool clear_flg;
   [SerializeField]
-  private UnityEngine.Events.UnityEvent clear;
+  private UnityEvent clear;
   [SerializeField]
-  private UnityEngine.Events.UnityEvent faild;
+  private UnityEvent faild;
 
   public int[] input_num { get; set; }
 
@@ -52,30 +53,26 @@ public class St07_Input : MonoBehaviour {
   }
   void ToggleElement(int num) {
     if (mode == Mode.Sprite) {
-      SpriteController obj = input_objs[num].GetComponent<SpriteController>();
-      obj.ChangeNum(input_num[num]);
+      input_objs[num].GetComponent<SpriteController>().ChangeNum(input_num[num]);
     } else if (mode == Mode.Color) {
-      SpriteRenderer obj = input_objs[num].GetComponent<SpriteRenderer>();
-      obj.color = change_color[input_num[num]];
+      input_objs[num].GetComponent<SpriteRenderer>().color = change_color[input_num[num]];
     } else if (mode == Mode.Position) {
-      Transform obj = input_objs[num].transform;
-      obj.localPosition = change_transform[input_num[num]];
+      input_objs[num].transform.localPosition = change_transform[input_num[num]];
     } else if (mode == Mode.Rotation) {
-      Transform obj = input_objs[num].transform;
-      obj.localEulerAngles = change_transform[input_num[num]];
+      input_objs[num].transform.localEulerAngles = change_transform[input_num[num]];
     }
   }
   public void TenkeyReset() {
-    for (int a = 0; a < input_num.Length; a++) input_num[a] = 0;
-    for (int a = 0; a < input_objs.Length; a++) {
+    for (int i = 0; i < input_num.Length; i++) input_num[i] = 0;
+    for (int i = 0; i < input_objs.Length; i++) {
       if (mode == Mode.Sprite) {
-        input_objs[a].GetComponent<SpriteController>().ChangeNum(0);
+        input_objs[i].GetComponent<SpriteController>().ChangeNum(0);
       } else if (mode == Mode.Color) {
-        input_objs[a].GetComponent<SpriteRenderer>().color = change_color[0];
+        input_objs[i].GetComponent<SpriteRenderer>().color = change_color[0];
       } else if (mode == Mode.Position) {
-        input_objs[a].transform.localPosition = change_transform[0];
+        input_objs[i].transform.localPosition = change_transform[0];
       } else if (mode == Mode.Rotation) {
-        input_objs[a].transform.localEulerAngles = change_transform[0];
+        input_objs[i].transform.localEulerAngles = change_transform[0];
       }
     }
   }
@@ -86,15 +83,15 @@ public class St07_Input : MonoBehaviour {
   public void ToggleCheck() {
     string text = string.Empty;
     // After a correct answer, every later check returns early, so clear fires only once.
-    if (clear_flg == true) return;
-    for (int a = 0; a < input_num.Length; a++) {
-      text += input_num[a];
+    if (clear_flg) return;
+    for (int i = 0; i < input_num.Length; i++) {
+      text += input_num[i];
     }
     if (text == answer_text) {
       // Turns off the element colliders so the solved lock can't be changed.
-      for (int a = 0; a < input_objs.Length; a++) {
-        if (input_objs[a].GetComponent<Collider>() != null)
-          input_objs[a].GetComponent<Collider>().enabled = false;
+      for (int i = 0; i < input_objs.Length; i++) {
+        if (input_objs[i].GetComponent<Collider>() != null)
+          input_objs[i].GetComponent<Collider>().enabled = false;
       }
       clear.Invoke();
       clear_flg = true;
