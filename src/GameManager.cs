@@ -398,12 +398,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
                 break;
                 
             default: 
-                int num;
                 // Numeric strings jump straight to that screen. For example, start_location 3
                 // gives "3", which calls ScreenMove(3). A non-numeric string throws
                 // FormatException.
-                num = int.Parse(move);    
-                screen.ScreenMove(num);  
+                screen.ScreenMove(int.Parse(move));
                 break;
         }
 

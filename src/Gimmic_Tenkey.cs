@@ -91,7 +91,7 @@ public class Gimmic_Tenkey : MonoBehaviour
             // Only the count of entered digits is shown: one sprite per digit, not its value.
             for ( int i = 0; i < input_cnt; i++ )
             {
-                int envent_num = int.Parse(input_text.Substring(i,1));
+                int number = int.Parse(input_text.Substring(i,1));
                 display_num[i].GetComponent<SpriteRenderer>().enabled = true;
             }
         }

@@ -68,11 +68,11 @@ using UnityEngine;
 			// Display rate comes from prefs, with a default of 10.
 			rate = PlayerPrefs.GetInt("actadrate", 10);
 			installed = PlayerPrefs.GetString("actadpackage", string.Empty);
-			ic = base.gameObject.AddComponent<InstallCheckPlugin>();
+			ic = gameObject.AddComponent<InstallCheckPlugin>();
 			spritecoll2d = sprite.GetComponent<Collider2D>();
 			if (webviewobj == null)
 			{
-				webviewobj = base.gameObject.AddComponent<WebViewObject>();
+				webviewobj = gameObject.AddComponent<WebViewObject>();
 				webviewobj.Init(delegate(string msg)
 				{
 					Debug.Log(string.Format("CallFromJS[{0}]", msg));
@@ -131,12 +131,12 @@ using UnityEngine;
 		/// </summary>
 		private void SetUniWebViewMargin()
 		{
-			Vector3 vector = UICamera.mainCamera.WorldToScreenPoint(spritecoll2d.bounds.min);
-			Vector3 vector2 = UICamera.mainCamera.WorldToScreenPoint(spritecoll2d.bounds.max);
-			int left = (int)vector.x;
-			int bottom = (int)vector.y;
-			int right = Screen.width - (int)vector2.x;
-			int top = Screen.height - (int)vector2.y;
+			Vector3 screen_min = UICamera.mainCamera.WorldToScreenPoint(spritecoll2d.bounds.min);
+			Vector3 screen_max = UICamera.mainCamera.WorldToScreenPoint(spritecoll2d.bounds.max);
+			int left = (int)screen_min.x;
+			int bottom = (int)screen_min.y;
+			int right = Screen.width - (int)screen_max.x;
+			int top = Screen.height - (int)screen_max.y;
 			spritecoll2d.enabled = false;
 			webviewobj.SetMargins(left, top, right, bottom);
 			try
@@ -154,11 +154,10 @@ using UnityEngine;
 
 		private string GetAccessURL()
 		{
-			string text = string.Empty;
-			text = "YOUR_FID";
-			string text2 = PublicMethod.StringBuild(ServerExamination.BaseURL.TrimEnd('/').Replace("sisters", string.Empty), "api/escape/actpackage.php", "?fid=", text, "&os=", "android", "&version=", "101", "&unique_id=", Crypt.Decrypt(PlayerPrefs.GetString("クッキー")));
-			Debug.Log("ActWebViewURL------>fid：" + text);
-			return text2;
+			string fid = "YOUR_FID";
+			string url = PublicMethod.StringBuild(ServerExamination.BaseURL.TrimEnd('/').Replace("sisters", string.Empty), "api/escape/actpackage.php", "?fid=", fid, "&os=", "android", "&version=", "101", "&unique_id=", Crypt.Decrypt(PlayerPrefs.GetString("クッキー")));
+			Debug.Log("ActWebViewURL------>fid：" + fid);
+			return url;
 		}
 
 		public void LoadUniWebView()
