@@ -3,7 +3,7 @@ using AdExtension;
 using UnityEngine;
 using Xunit;
 
-// Stage01 and the common jobs it first exercises: room moves, close-ups and their doors.
+// Stage01 and the common parts it first exercises: room moves, close-ups and their doors.
 public class Stage01Tests
 {
     private readonly GameManager game;
